@@ -14,6 +14,7 @@ namespace PreciseTime.Data
         public PreciseTimeContext()
             : base("DefaultConnection")
         {
+            Database.SetInitializer(new MigrateDatabaseToLatestVersion<PreciseTimeContext, Configuration>());
 
 
         }

@@ -1,8 +1,6 @@
-// Stand-in for Telerik's Kendo.Mvc, which no registry here serves: binds the grid's posted page, pageSize and
-// sort ("Field-asc~Other-desc") and sorts and pages rows in memory.
+// Stand-in for Telerik's Kendo.Mvc: binds the grid's page, pageSize and sort ("Field-asc~Other-desc"), then sorts and pages in memory.
 using Kendo.Mvc.UI;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
@@ -14,12 +12,6 @@ namespace Kendo.Mvc.UI
         public int Page { get; set; }
         public int PageSize { get; set; }
         public string Sort { get; set; }
-    }
-
-    public class DataSourceResult
-    {
-        public IEnumerable Data { get; set; }
-        public int Total { get; set; }
     }
 
     public class DataSourceRequestAttribute : CustomModelBinderAttribute, IModelBinder
@@ -40,23 +32,18 @@ namespace Kendo.Mvc.Extensions
 {
     public static class QueryableExtensions
     {
-        public static DataSourceResult ToDataSourceResult<T>(this IEnumerable<T> rows, DataSourceRequest request)
+        public static object ToDataSourceResult<T>(this IEnumerable<T> rows, DataSourceRequest request)
         {
-            var all = rows.ToList();
-            var data = all.AsEnumerable();
-            // OrderBy is stable, so sorting by the last field first leaves the first field leading.
+            var data = rows.ToList().AsEnumerable();
+            // OrderBy is stable: sorting by the last field first leaves the first leading.
             foreach (var sort in (request.Sort ?? "").Split(new[] { '~' }, StringSplitOptions.RemoveEmptyEntries).Reverse())
             {
-                var parts = sort.Split('-');
-                var property = typeof(T).GetProperty(parts[0]);
+                var property = typeof(T).GetProperty(sort.Split('-')[0]);
                 Func<T, object> key = row => property.GetValue(row);
-                data = parts.Length > 1 && parts[1] == "desc" ? data.OrderByDescending(key) : data.OrderBy(key);
+                data = sort.EndsWith("-desc") ? data.OrderByDescending(key) : data.OrderBy(key);
             }
-            if (request.PageSize > 0)
-            {
-                data = data.Skip((Math.Max(request.Page, 1) - 1) * request.PageSize).Take(request.PageSize);
-            }
-            return new DataSourceResult { Data = data.ToList(), Total = all.Count };
+            var page = request.PageSize > 0 ? data.Skip((Math.Max(request.Page, 1) - 1) * request.PageSize).Take(request.PageSize) : data;
+            return new { Data = page.ToList(), Total = data.Count() };
         }
     }
 }
