@@ -10,7 +10,6 @@ check() {
   if [[ $2 == *"$3"* ]]; then pass=$((pass + 1)); else fail=$((fail + 1)); echo "FAIL $1: ${2:0:300}"; fi
 }
 check / "$(curl -s $url)" "<h2>PreciseTime</h2>"
-check Index "$(curl -s ${url}Home/Index)" "<h2>PreciseTime</h2>"
 check About "$(curl -s ${url}Home/About)" "Your application description page."
 check Contact "$(curl -s ${url}Home/Contact)" "Your contact page."
 get() { # GetScore's fields, then Python over its JSON d and rows r
@@ -29,6 +28,8 @@ else
     "102 102 [(17, '1/2/2020 1:2:3:4'), (42, '13/12/2026 10:20:30:7')]"
   page() { get "sort=Value-desc&pageSize=5&page=$1" 'len(r), sorted(r, key=lambda x: -x["Value"]) == r, r[0]["Value"] > 9'; }
   check "GetScore sorted pages" "$(page 1) $(page 2)" "5 True True 5 True False"
+  (for i in $(seq 20); do post 1 "1/2/2020 1:2:3:4" & get "" 0 & done; wait) > /dev/null
+  check "Concurrent requests" "$(get "" 'd["Total"]')" 122
 fi
 kill $app; wait $app
 [ $fail = 0 ] || cat $log

@@ -33,7 +33,7 @@ namespace PreciseTime.Controllers
 
         public ActionResult GetScore([DataSourceRequest] DataSourceRequest request)
         {
-            var db = PreciseTimeContext.Context;
+            var db = PreciseTimeContext.Create();
             var models = new List<ScoreViewModel>();
             // Every stored score is loaded before ToDataSourceResult applies the grid's paging and
             // sorting in memory.
@@ -52,7 +52,7 @@ namespace PreciseTime.Controllers
 
         public ActionResult PostScore([DataSourceRequest] DataSourceRequest request, string value, string time)
         {
-            var db = PreciseTimeContext.Context;
+            var db = PreciseTimeContext.Create();
             // Both parses run before the score is added, so malformed input throws and nothing is
             // saved.
             var parsedDate = ParseStringToDateTime(time);

@@ -1,6 +1,7 @@
 using System;
 using System.Data.Entity;
 using System.Data.Entity.Migrations;
+using System.Linq;
 
 namespace PreciseTime.Data.Migrations
 {
@@ -18,10 +19,10 @@ namespace PreciseTime.Data.Migrations
           
            
            
+            if (context.Scores.Any()) return;
             for (int i = 0; i < 100; i++)
             {
-                // Value is 0 to 9, as Next excludes its upper bound; each Seed run adds 100 more
-                // rows.
+                // Value is 0 to 9, as Next excludes its upper bound.
                 context.Scores.Add(new Models.Score { Time = new DateTime(1995, 1, 18, 11, 43, 44, 45), Value = Randomizer.Next(0, 10), Id = Guid.NewGuid() });
             }
 
