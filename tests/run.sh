@@ -3,7 +3,7 @@
 cd "$(dirname "$0")/.."
 export PORT=$(python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0)); print(s.getsockname()[1])')
 url=http://127.0.0.1:$PORT/ log=$(mktemp) pass=0 fail=0
-rm -f 001_PreciseTime/src/App_Data/PreciseTime.db
+rm -f PreciseTime/App_Data/PreciseTime.db
 ./start > $log 2>&1 & app=$!
 for i in $(seq 150); do curl -sf $url > /dev/null && break; sleep 2; done
 check() {
